@@ -348,7 +348,7 @@ public class HUDManager : MonoBehaviour
 				var rateOption =
 					(SetRateOptionOnClick.RateOptions)
 					PlayerPrefsFast.GetInt(RateOptionKey, 0);
-				if (rateOption == SetRateOptionOnClick.RateOptions.None)
+				if (rateOption == SetRateOptionOnClick.RateOptions.NotRated)
 				{
 					RateUs.SetActive(true);
 				}

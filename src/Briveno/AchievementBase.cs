@@ -34,12 +34,12 @@ public abstract class AchievementBase {
 	}
 
 	/// <summary>
-	/// Reveals NextAchievementId only while this achievement's own State is Hidden and the id is
+	/// Reveals NextAchievementId only once this achievement's own State is Unlocked and the id is
 	/// non-empty; it does not change State.
 	/// </summary>
 	public void RevealNextAchievement()
 	{
-		if (State == AchievementState.Hidden && !string.IsNullOrEmpty(NextAchievementId))
+		if (State == AchievementState.Unlocked && !string.IsNullOrEmpty(NextAchievementId))
 		{
 			if (Debug.isDebugBuild)
 			{

@@ -56,6 +56,7 @@ namespace Briveno
 		public static void RefreshInstance()
 		{
 			Instance = LevelResultIo.LoadLevelResultsLocal();
+			NotifyLevelResultsRefreshed();
 		}
 
         public void FromBytes(Byte[] data)
