@@ -173,9 +173,6 @@ public static class Scenes
 
 	private static void BuildLevel()
 	{
-		LevelMusic = Clip("LevelMusic");
-		InitializeLevelSettings settings = Node("LevelSettings", null).AddComponent<InitializeLevelSettings>();
-		settings.BackgroundMusic = LevelMusic;
 		GameObject screen = LoadingScreen(true);
 
 		GameObject pool = Node("ObjectPoolManager", null);
@@ -201,6 +198,11 @@ public static class Scenes
 		runner.LevelFailedMusic = Clip("LevelFailed");
 
 		BuildHud(screen);
+
+		// Built after the runner, so it starts after it, as the project's script execution order
+		// has it: the runner's Start unpauses, then the goal panel may pause again.
+		LevelMusic = Clip("LevelMusic");
+		Node("LevelSettings", null).AddComponent<InitializeLevelSettings>().BackgroundMusic = LevelMusic;
 
 		MainCamera = Node("Camera", null, new Vector3(0f, 2f, -10f));
 		MainCamera.tag = "MainCamera";

@@ -258,8 +258,8 @@ public class MonsterRunner : MonoBehaviour
   public void DecreaseZoom()
   {
     // zoomIndex is decremented before clamping, so it can go to -1 briefly. The check below
-    // restores it to 0.
-    int tempZoomIndex = Mathf.Max(0, zoomIndex -= 1);
+    // restores it to 0. The lookup is clamped at both ends, as in IncreaseZoom.
+    int tempZoomIndex = Mathf.Min(Zooms.Length - 1, Mathf.Max(0, zoomIndex -= 1));
     ZoomCurrent = Zooms[tempZoomIndex];
 
     if (zoomIndex <= 0)

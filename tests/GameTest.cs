@@ -65,6 +65,23 @@ public abstract class GameTest : IDisposable
 		return Runner;
 	}
 
+	/// <summary>
+	/// Plays level 1 to the finish line with the given coins and runs until the results show.
+	/// </summary>
+	protected static void RunToFinish(int coins)
+	{
+		LoadLevel(1);
+		RunUntil(() => Runner.transform.position.x >= 240f);
+		Runner.Coins = coins;
+		RunUntil(() => Scenes.Hud.LevelResults.activeSelf);
+		Engine.Step();
+	}
+
+	protected static GameObject Child(GameObject parent, string name)
+	{
+		return parent.transform.FindChild(name).gameObject;
+	}
+
 	protected static void Click(GameObject button)
 	{
 		button.SendMessage("OnClick");

@@ -50,10 +50,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.FindAll(o => o.transform.parent == null))
-			{
-				Destroy(go);
-			}
+			objects.FindAll(go => go.transform.parent == null).ForEach(Destroy);
 			invocations.Clear();
 			routines.Clear();
 			touching.Clear();
@@ -177,19 +174,7 @@ namespace UnityEngine
 				Print("Error: scene " + name + " is not in the build list");
 				return;
 			}
-			List<Behaviour> live = new List<Behaviour>();
-			List<GameObject> leaving = objects.FindAll(go => !Root(go).persistent);
-			foreach (GameObject go in leaving)
-			{
-				go.components.ForEach(c => { if (c is Behaviour b && b.awoken && b.isActiveAndEnabled) live.Add(b); });
-			}
-			live.ForEach(b => Call(b, "OnDisable"));
-			foreach (GameObject go in leaving)
-			{
-				go.destroyed = true;
-				go.components.ForEach(c => c.destroyed = true);
-				objects.Remove(go);
-			}
+			objects.FindAll(go => go.transform.parent == null && !go.persistent).ForEach(Destroy);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = name;
 			building = true;
@@ -207,13 +192,9 @@ namespace UnityEngine
 			}
 		}
 
-		private static GameObject Root(GameObject go)
-		{
-			return go.transform.parent == null ? go : Root(go.transform.parent.gameObject);
-		}
-
 		/// <summary>
-		/// Awake, then OnEnable when active, once the component is in a built scene.
+		/// Awake, then OnEnable when active, once the component is in a built scene. At a scene
+		/// load every object of the scene gets Awake, inactive ones too.
 		/// </summary>
 		internal static void Awaken(Component component)
 		{
@@ -239,7 +220,7 @@ namespace UnityEngine
 
 		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
 		{
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CloneTree(original, null, map);
 			copy.name = original.name + "(Clone)";
 			foreach (Object clone in map.Values)

@@ -97,7 +97,7 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return playing && !paused && (loop || clip == null || Time.time - startTime < clip.length); }
+			get { return playing && !paused && clip != null && (loop || Time.time - startTime < clip.length); }
 		}
 
 		public void Play()

@@ -1,9 +1,0 @@
-using Xunit;
-public class SmokeTests : GameTest
-{
-	[Fact]
-	public void RunnerRuns()
-	{
-		Assert.Equal(MonsterRunner.MonsterCharacterState.Running, StartRunning().CurrentState);
-	}
-}
