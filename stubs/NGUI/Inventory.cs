@@ -132,7 +132,6 @@ public class InvEquipment : MonoBehaviour
 
 public class UIItemStorage : MonoBehaviour
 {
-	public int maxItemCount = 8;
 	private readonly Dictionary<int, InvGameItem> items = new Dictionary<int, InvGameItem>();
 
 	public InvGameItem GetItem(int slot)
@@ -142,14 +141,10 @@ public class UIItemStorage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the place's previous item; an index outside the storage hands the item back.
+	/// Returns the place's previous item.
 	/// </summary>
 	public InvGameItem Replace(int slot, InvGameItem item)
 	{
-		if (slot < 0 || slot >= maxItemCount)
-		{
-			return item;
-		}
 		InvGameItem previous = GetItem(slot);
 		items[slot] = item;
 		return previous;
