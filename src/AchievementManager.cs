@@ -10,8 +10,6 @@ public class AchievementManager
 {
 	private static AchievementManager instance;
 
-	private List<AchievementBase> achievements = new List<AchievementBase>();
-
 	public static AchievementManager GetInstance()
 	{
 		if (instance == null)
@@ -28,9 +26,7 @@ public class AchievementManager
 	/// </summary>
 	public void UpdateAchievements(MonsterRunner runner, GameSummaryData gameSummary, LevelResultsContainer levelResultsContainer, bool levelCompleted)
 	{
-		LoadAchievements();
-
-		foreach (AchievementBase achievement in achievements)
+		foreach (AchievementBase achievement in LoadAchievements())
 		{
 			if (achievement.State != AchievementState.Unlocked && (levelCompleted || !achievement.IsLevelCompletedRequired))
 			{
@@ -39,9 +35,9 @@ public class AchievementManager
 		}
 	}
 
-	private void LoadAchievements()
+	private List<AchievementBase> LoadAchievements()
 	{
-		achievements.Clear();
+		List<AchievementBase> achievements = new List<AchievementBase>();
 
 		foreach (AchievementData data in GooglePlayGameServicesWrapper.Instance().GetAchievementData())
 		{
@@ -52,5 +48,7 @@ public class AchievementManager
 				achievements.Add(achievement);
 			}
 		}
+
+		return achievements;
 	}
 }
