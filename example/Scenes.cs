@@ -293,7 +293,7 @@ public static class Scenes
 		hud.GoalThreeCompleted = Node("GoalThreeCompleted", results, false);
 		hud.LevelPassed = Node("LevelPassed", results, false);
 		hud.LevelFailed = Node("LevelFailed", results, false);
-		Button<NextLevelOnButtonClick>(results, "ButtonNext");
+		Button<NextLevelOnButtonClick>(results, "ButtonNext").SetActive(false);
 		Button<RestartLevelOnButtonClick>(results, "ButtonRestart");
 		Button<LoadSceneOnButtonClick>(results, "ButtonGiveUp").GetComponent<LoadSceneOnButtonClick>().LeavingReason = LoadSceneOnButtonClick.LeavingLevelReason.GiveUpMenu;
 		Button<LoadSceneOnButtonClick>(results, "ButtonLevelSelect");

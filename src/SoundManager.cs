@@ -10,15 +10,16 @@ public class SoundManager : MonoBehaviour
 	public static SoundManager Instance;
 	private AudioSource music;
 	private readonly List<AudioSource> soundFx = new List<AudioSource>();
+	private readonly List<AudioSource> pausedFx = new List<AudioSource>();
 
 	/// <summary>
-	/// Stops the effects that are still playing.
+	/// Stops the looping effects that are still playing; one-shot effects play out.
 	/// </summary>
 	public void ClearContinuousSoundFx()
 	{
 		foreach (AudioSource fx in soundFx)
 		{
-			if (fx.isPlaying)
+			if (fx.loop && fx.isPlaying)
 			{
 				fx.Stop();
 			}
@@ -28,6 +29,7 @@ public class SoundManager : MonoBehaviour
 	public void Pause()
 	{
 		music.Pause();
+		pausedFx.AddRange(soundFx.FindAll(fx => fx.isPlaying));
 		soundFx.ForEach(fx => fx.Pause());
 	}
 
@@ -40,10 +42,11 @@ public class SoundManager : MonoBehaviour
 
 	/// <summary>
 	/// Plays the clip once at the position, on a source that has finished playing or on a new one.
+	/// A paused effect keeps its source until Unpause.
 	/// </summary>
 	public void PlaySoundFx(AudioClip clip, Vector3 position)
 	{
-		AudioSource fx = soundFx.Find(source => !source.isPlaying);
+		AudioSource fx = soundFx.Find(source => !source.isPlaying && !pausedFx.Contains(source));
 		if (fx == null)
 		{
 			GameObject fxObject = new GameObject("SoundFx");
@@ -60,6 +63,7 @@ public class SoundManager : MonoBehaviour
 	{
 		music.UnPause();
 		soundFx.ForEach(fx => fx.UnPause());
+		pausedFx.Clear();
 	}
 
 	private void Awake()

@@ -95,15 +95,20 @@ public class LevelPlayTests : GameTest
 		Engine.Step();
 		Click(Child(Hud.OptionMenu, "ButtonResume"));
 
-		Scenes.Trigger<SoundFxOnTrigger>("Bell", Scenes.Player.transform.position, One).SoundFx = new AudioClip { name = "Bell", length = 10f };
+		Scenes.Trigger<SoundFxOnTrigger>("Bell", Scenes.Player.transform.position, One).SoundFx = new AudioClip { name = "Bell", length = 1f };
 		Engine.Step();
 		AudioSource bell = Fx();
 		Assert.Equal("Bell", bell.clip.name);
-		Object.Destroy(Scenes.OptionsButton.GetComponent<SoundFxOnClick>());
 		Click(Scenes.OptionsButton);
 		Assert.False(bell.isPlaying || Music.isPlaying);
 		Click(Child(Hud.gameObject, "ButtonSound"));
 		Assert.True(bell.isPlaying && Music.isPlaying);
+
+		Click(Child(Hud.OptionMenu, "ButtonResume"));
+		RunUntil(() => Runner.CurrentState == State.Running);
+		Runner.JumpSoundFx.length = 1f;
+		Tap();
+		Assert.True(Fx().clip == Runner.JumpSoundFx && Fx().isPlaying);
 	}
 
 	[Fact]
@@ -486,7 +491,7 @@ public class LevelPlayTests : GameTest
 		RunUntil(() => runner.CurrentState == State.Finished);
 		Engine.Step();
 		Assert.True(Hud.LevelFailed.activeSelf && !Hud.LevelPassed.activeSelf);
-		Assert.True(Child(Hud.LevelResults, "ButtonGiveUp").activeSelf);
+		Assert.True(Child(Hud.LevelResults, "ButtonGiveUp").activeSelf && !Child(Hud.LevelResults, "ButtonNext").activeSelf);
 		Assert.Equal(1, summary.HighestLevelUnlocked);
 		Assert.Equal(0, summary.TotalCoinsCollected);
 		Assert.False(LevelResultIo.LoadLevelResultsLocal().GetLevelResult(2).GoalResults[0].Passed);
