@@ -27,7 +27,7 @@ public class ItemDrop : MonoBehaviour
 			// gives 1 or 2 drops, and equal values give exactly MinDrops.
 			int numberOfDropsToCreate = UnityEngine.Random.Range(items[itemDropIndex].MinDrops,items[itemDropIndex].MaxDrops);
 			for(int dropIndex = 0; dropIndex < numberOfDropsToCreate; dropIndex++){
-				GameObject newItem = (GameObject) Instantiate(items[itemDropIndex].Item, gameObject.transform.position, new Quaternion(0,0,0,0));
+				GameObject newItem = (GameObject) Instantiate(items[itemDropIndex].Item, gameObject.transform.position, Quaternion.identity);
 			    //defers adding colliders until they are more spread out, else cause a lot of jerking camera and super animation boost
                 Collider col = newItem.collider;
                 if (col != null)

@@ -292,6 +292,12 @@ public class MonsterRunner : MonoBehaviour
 
   public void FallOffCliff()
   {
+    // A runner with no lives left is already dead, so a later fall costs nothing.
+    if (Life == 0)
+    {
+      return;
+    }
+
     TimesFellOffCliff++;
 
     LivesLost++;
@@ -375,6 +381,12 @@ public class MonsterRunner : MonoBehaviour
 
   public bool TakeDamage(bool isBoss)
   {
+    // A runner with no lives left is already dead, so a later hit costs nothing.
+    if (Life == 0)
+    {
+      return false;
+    }
+
     bool tempHealthDecremented = true;
 
     // While invincible, contact destroys the enemy instead of costing a life. The return value
@@ -471,7 +483,7 @@ public class MonsterRunner : MonoBehaviour
   private void DisplayDeathEffect()
   {
     GameObject tempCharacterModel = gameObject.transform.FindChild("Monster").gameObject;
-    Instantiate(DeathEffect, tempCharacterModel.transform.position, new Quaternion(0f, 0f, 0f, 0f));
+    Instantiate(DeathEffect, tempCharacterModel.transform.position, Quaternion.identity);
     Destroy(tempCharacterModel);
     Invoke("DisplayDeathDialog", TimeToDisplayDeathEffect);
   }
@@ -995,7 +1007,7 @@ public class MonsterRunner : MonoBehaviour
       case MonsterCharacterState.Finished:
         if (CurrentState != PreviousState)
         {
-          SoundManager.Instance.PlayBackgroundMusic(goalsPassed ? LevelSucceededMusic : LevelFailedMusic, LevelSucceededMusicLooped);
+          SoundManager.Instance.PlayBackgroundMusic(goalsPassed ? LevelSucceededMusic : LevelFailedMusic, goalsPassed ? LevelSucceededMusicLooped : LevelFailedMusicLooped);
           currentAnimation.CrossFade("animation_finish");
           ResetZoomOverride();
         }

@@ -531,6 +531,11 @@ public class LevelPlayTests : GameTest
 		Assert.False(Hud.Hearts[0].activeSelf || Hud.Hearts[1].activeSelf);
 		Engine.Step();
 		Assert.Equal(State.Dead, runner.CurrentState);
+		Assert.False(runner.TakeDamage(false));
+		runner.FallOffCliff();
+		Engine.Step();
+		Assert.Equal(State.Dead, runner.CurrentState);
+		Assert.Equal(0, runner.Life);
 	}
 
 	[Fact]

@@ -177,7 +177,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void DamagedSavesLoadAsNewAndAreRewritten()
+	public void DamagedSavesLoadAsNewAndAreKept()
 	{
 		File.WriteAllText(Path.Combine(DataPath, "0.bin"), "not a save");
 		File.WriteAllText(Path.Combine(DataPath, "1.bin"), "not a save");
@@ -188,10 +188,8 @@ public class SaveTests : GameTest
 		Assert.Equal(1, GameSummaryIo.LoadGameSummaryLocal().GameSummaryData.HighestLevelUnlocked);
 		Assert.Empty(LevelResultIo.GetLevelResultsFromCloud().LevelResults);
 		Assert.Equal(1, GameSummaryIo.GetGameSummaryFromCloud().GameSummaryData.HighestLevelUnlocked);
-		int errors = Engine.Printed.FindAll(line => line.StartsWith("Error:")).Count;
-		LevelResultIo.LoadLevelResultsLocal();
-		GameSummaryIo.LoadGameSummaryLocal();
-		Assert.Equal(errors, Engine.Printed.FindAll(line => line.StartsWith("Error:")).Count);
+		Assert.Equal("not a save", File.ReadAllText(Path.Combine(DataPath, "0.bin")));
+		Assert.Equal("not a save", File.ReadAllText(Path.Combine(DataPath, "1.bin")));
 	}
 
 	[Fact]

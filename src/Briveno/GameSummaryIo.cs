@@ -134,7 +134,11 @@ namespace Briveno
             catch (Exception e)
             {
                 Debug.LogError("Loading local game summary failed: " + e.Message);
-                SaveGameSummaryLocal(container);
+                // A file that fails to read is kept, so a passing fault loses no stored progress.
+                if (!File.Exists(Filepath))
+                {
+                    SaveGameSummaryLocal(container);
+                }
             }
             return container;
         }

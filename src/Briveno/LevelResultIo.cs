@@ -128,7 +128,11 @@ namespace Briveno
             catch (Exception e)
             {
                 Debug.LogError("Loading local level results failed: " + e.Message);
-                SaveLevelResultsLocal(container);
+                // A file that fails to read is kept, so a passing fault loses no stored progress.
+                if (!File.Exists(Filepath))
+                {
+                    SaveLevelResultsLocal(container);
+                }
             }
             return container;
         }
