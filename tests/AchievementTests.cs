@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 24: the achievements, checked from the finish line and the results panel's button, the
+/// The achievements, checked from the finish line and the results panel's button, the
 /// factory's table and the rule of each achievement kind.
 /// </summary>
 public class AchievementTests : GameTest

@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 using State = MonsterRunner.MonsterCharacterState;
 
 /// <summary>
-/// Jobs 13–23: playing a level, from its music and countdown to the finish line and the restart,
+/// Playing a level, from its music and countdown to the finish line and the restart,
 /// and the runner's and the HUD's rules they rest on.
 /// </summary>
 public class LevelPlayTests : GameTest

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8–12 and 25–27: leaving a level, leaderboards, ads, the rate prompt, the back key, the
+/// Leaving a level, leaderboards, ads, the rate prompt, the back key, the
 /// tutorial trigger, dragging a body with the mouse and the NGUI inventory examples.
 /// </summary>
 public class MenuTests : GameTest

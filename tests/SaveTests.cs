@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Start-up, saves, preferences, the level select and its preview (jobs 1 to 7).
+/// Start-up, saves, preferences, the level select and its preview.
 /// </summary>
 public class SaveTests : GameTest
 {
