@@ -59,19 +59,18 @@ public static class AchievementFactory
 				achievement = new AchievementIncremental(name, id, achievementState, DoesNotRevealAchievement
 						, DoesNotNeedLevelCompleted, currentStep, totalSteps, AchievementIncremental.IncrementType.FallOffCliff);
 				break;
-			// Enemies-destroyed chain: 2, 5 and then 10 in a completed level. The literal true
-			// matches NeedLevelCompleted.
+			// Enemies-destroyed chain: 2, 5 and then 10 in a completed level.
 			case "ACHIEVEMENT_ID_08":
 				achievement = new AchievementTotalCountCurrentLevel(name, id, achievementState, "ACHIEVEMENT_ID_09"
-					, true, 2, AchievementTotalCountCurrentLevel.CurrentLevelTotalType.EnemiesDestroyed);
+					, NeedLevelCompleted, 2, AchievementTotalCountCurrentLevel.CurrentLevelTotalType.EnemiesDestroyed);
 				break;
 			case "ACHIEVEMENT_ID_09":
 				achievement = new AchievementTotalCountCurrentLevel(name, id, achievementState, "ACHIEVEMENT_ID_10"
-					, true, 5, AchievementTotalCountCurrentLevel.CurrentLevelTotalType.EnemiesDestroyed);
+					, NeedLevelCompleted, 5, AchievementTotalCountCurrentLevel.CurrentLevelTotalType.EnemiesDestroyed);
 				break;
 			case "ACHIEVEMENT_ID_10":
 				achievement = new AchievementTotalCountCurrentLevel(name, id, achievementState, DoesNotRevealAchievement
-					, true, 10, AchievementTotalCountCurrentLevel.CurrentLevelTotalType.EnemiesDestroyed);
+					, NeedLevelCompleted, 10, AchievementTotalCountCurrentLevel.CurrentLevelTotalType.EnemiesDestroyed);
 				break;
 			// Ids 11 and 12 pass 60000 with true and 180000 with false straight to
 			// AchievementTimingCurrentLevel.

@@ -188,8 +188,7 @@ namespace Briveno
                         BinaryFormatter bformatter = new BinaryFormatter();
 
                         bformatter.Serialize(memStream, data);
-                        string jsonResults = Convert.ToBase64String(memStream.GetBuffer());
-                        write.Write(jsonResults);
+                        write.Write(Convert.ToBase64String(memStream.GetBuffer()));
 
                         memStream.Close();
                     }

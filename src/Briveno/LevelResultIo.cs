@@ -107,10 +107,10 @@ namespace Briveno
                             {
                                 memoryStream.Position = 0;
 
-                                byte[] summaryData = formatter.Deserialize(memoryStream) as byte[];
-                                if (summaryData != null)
+                                byte[] resultsData = formatter.Deserialize(memoryStream) as byte[];
+                                if (resultsData != null)
                                 {
-                                    container.FromBytes(summaryData);
+                                    container.FromBytes(resultsData);
                                 }
 
                                 memoryStream.Close();
@@ -182,8 +182,7 @@ namespace Briveno
                         BinaryFormatter bformatter = new BinaryFormatter();
 
                         bformatter.Serialize(memStream, data);
-                        string jsonResults = Convert.ToBase64String(memStream.GetBuffer());
-                        write.Write(jsonResults);
+                        write.Write(Convert.ToBase64String(memStream.GetBuffer()));
 
                         memStream.Close();
                     }

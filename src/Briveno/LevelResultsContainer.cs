@@ -107,9 +107,9 @@ namespace Briveno
 		public int GetStarsInStage(int stage)
 		{
 			int stars = 0;
-			int levelStartValue = (stage - 1) * 5 + 1;
+			int levelStartValue = (stage - 1) * LevelsPerStage + 1;
 
-			for(int i = levelStartValue; i < levelStartValue + 5; i++)
+			for(int i = levelStartValue; i < levelStartValue + LevelsPerStage; i++)
 			{
 				if(this.LevelResults.ContainsKey(i))
 				{
