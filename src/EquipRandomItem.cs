@@ -30,19 +30,19 @@ public class EquipRandomItem : MonoBehaviour
 		int rand = Random.Range(0, list.Count);
 		// rand is a position in the list, and the same value is passed as the ID to InvGameItem
 		// below.
-		InvBaseItem gi = list[rand];
+		InvBaseItem bi = list[rand];
 
 		// This game item will end up as the equipment is an InvGameItem.
 		// You can also use 'InvBaseItem' as well, in which case the result would have been the same as it would
 		// auto-create in item on 'Equip'. Using InvGameItem directly just allows you to do custom modifications to it,
 		// such as changing the item's cost based off its quality.
-		InvGameItem item = new InvGameItem(rand, gi);
+		InvGameItem item = new InvGameItem(rand, bi);
 
 		// Give it a random quality
 		item.quality = (InvGameItem.Quality)Random.Range(0, qualityCount);
 
 		// Give it a random level
-		item.itemLevel = NGUITools.RandomRange(gi.minItemLevel, gi.maxItemLevel);
+		item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 
 		// Replace the currently equipped weapon
 		equipment.Equip(item);

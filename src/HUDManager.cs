@@ -246,10 +246,9 @@ public class HUDManager : MonoBehaviour
 				// Jumps to 4x and tweens back down by 0.25, ending at the starting scale.
 				heart.transform.localScale = Vector3.Scale(heart.transform.localScale,
 				                                           new Vector3(4f, 4f, 1f));
-				TweenScale tweenHeart = TweenScale.Begin(heart, HeartEffectTime,
-				                                         Vector3.Scale(heart.transform.localScale,
-				                                                       new Vector3(0.25f, 0.25f,
-				                                                                   1f)));
+				TweenScale.Begin(heart, HeartEffectTime,
+				                 Vector3.Scale(heart.transform.localScale,
+				                               new Vector3(0.25f, 0.25f, 1f)));
 			}
 			else
 			{

@@ -67,8 +67,6 @@ public class ItemDrop : MonoBehaviour
             // during this phase.
             if (Time.time - startTime < FlyAwayTime)
             {
-                List<GameObject> removeList = new List<GameObject>();
-                List<Vector3> removeVectorList = new List<Vector3>();
                 float distanceToMove = Time.deltaTime * TravelSpeed;
                 for (int i = 0; i < itemDrops.Count; i++)
                 {

@@ -26,8 +26,8 @@ public class LifeCollected : SoundFxOnTrigger, IBlowableObject
         MonsterRunner runner = col.gameObject.GetComponent<MonsterRunner>();
         if(runner != null)
         {
-            GameObject heardEffect = poolManager.GetGameObject(EffectName, transform.position, transform.rotation);
-            HTSpriteSheet spriteSheet = heardEffect.GetComponent<HTSpriteSheet>();
+            GameObject heartEffect = poolManager.GetGameObject(EffectName, transform.position, transform.rotation);
+            HTSpriteSheet spriteSheet = heartEffect.GetComponent<HTSpriteSheet>();
             // The pooled effect is resized on every pickup, because a reused pooled object may
             // carry settings from its last use.
             spriteSheet.size.x = 5;
@@ -38,7 +38,7 @@ public class LifeCollected : SoundFxOnTrigger, IBlowableObject
                 runner.AddLife();
             }
             // Handed back to the pool after EffectDuration so the effect can play before reuse.
-            poolManager.ReturnGameObject(EffectName,heardEffect, EffectDuration);
+            poolManager.ReturnGameObject(EffectName,heartEffect, EffectDuration);
             // Deactivated instead of destroyed, so the same pickup cannot trigger again.
             gameObject.SetActive(false);
         }

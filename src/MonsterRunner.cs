@@ -322,9 +322,9 @@ public class MonsterRunner : MonoBehaviour
   {
     // zoomIndex is not clamped here, so repeated springs can push it past the last entry. The
     // lookup is clamped, but each extra increase needs a matching DecreaseZoom to come back down.
-    int oldZoomIndex = Mathf.Min(Zooms.Length - 1, zoomIndex += 1);
+    int tempZoomIndex = Mathf.Min(Zooms.Length - 1, zoomIndex += 1);
 
-    ZoomCurrent = Zooms[oldZoomIndex];
+    ZoomCurrent = Zooms[tempZoomIndex];
   }
 
 

@@ -66,8 +66,7 @@ public class ReachedFinishLine : MonoBehaviour
                 Invoke("ShowFireworks3",delay);
                 delay += DelayBetweenFireworks;
             }
-            Briveno.LevelResult oldResults = null;
-oldResults = levelResultsContainer.GetLevelResult(CurrentLevel);
+            Briveno.LevelResult oldResults = levelResultsContainer.GetLevelResult(CurrentLevel);
             // New results are merged into the stored ones before saving, so a passed goal from an
             // earlier run is kept by the merge instead of being overwritten.
             oldResults.MergeResultsWithOther(currentResults);
@@ -79,7 +78,7 @@ oldResults = levelResultsContainer.GetLevelResult(CurrentLevel);
             if(goal1 || goal2 || goalBonus)
             {
                 Briveno.GameSummaryContainer gameSummaryContainer = Briveno.GameSummaryContainer.GetInstance();
-                bool newLevelUnloked = gameSummaryContainer.GameSummaryData.UnlockLevel(CurrentLevel + 1);
+                bool newLevelUnlocked = gameSummaryContainer.GameSummaryData.UnlockLevel(CurrentLevel + 1);
                 gameSummaryContainer.GameSummaryData.ClearLevel();
                 gameSummaryContainer.GameSummaryData.AddCoinsCollected(runner.Coins);
                 gameSummaryContainer.GameSummaryData.AddDamage(runner.LivesLost);
@@ -133,12 +132,12 @@ oldResults = levelResultsContainer.GetLevelResult(CurrentLevel);
         // read after the summary was updated above.
         GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.Level),runner.PlayingTimeInMilliSec);
         
-        Briveno.GameSummaryContainer gameSummary = Briveno.GameSummaryContainer.GetInstance();
-        GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalCoinsCollected),gameSummary.GameSummaryData.TotalCoinsCollected);
- GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalPowerUpsUsed),gameSummary.GameSummaryData.TotalPowerUpsUsed);
-         GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalPowerUpsWasted),gameSummary.GameSummaryData.TotalPowerUpsWasted);
-       GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalEnemiesDestroyed),gameSummary.GameSummaryData.TotalEnemiesDestroyed);
- GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalLivesLost),gameSummary.GameSummaryData.TotalDamage);
+        Briveno.GameSummaryContainer gameSummaryContainer = Briveno.GameSummaryContainer.GetInstance();
+        GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalCoinsCollected),gameSummaryContainer.GameSummaryData.TotalCoinsCollected);
+        GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalPowerUpsUsed),gameSummaryContainer.GameSummaryData.TotalPowerUpsUsed);
+        GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalPowerUpsWasted),gameSummaryContainer.GameSummaryData.TotalPowerUpsWasted);
+        GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalEnemiesDestroyed),gameSummaryContainer.GameSummaryData.TotalEnemiesDestroyed);
+        GooglePlayGameServicesWrapper.Instance().SubmitScore(Briveno.LeaderboardIDsResources.GetLeaderboardId(CurrentLevel,Briveno.LeaderboardIDsResources.LeaderboardType.TotalLivesLost),gameSummaryContainer.GameSummaryData.TotalDamage);
     }
 
     private void TrackResults(MonsterRunner runner)
