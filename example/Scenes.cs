@@ -126,8 +126,7 @@ public static class Scenes
 		LevelPreviewDecorator preview = Preview(Node("LevelPreview", null));
 		LevelPreview = preview;
 		LevelButtons = new LevelSelectDecorator[Levels + 1];
-		LoadLevelOnButtonClick load = preview.StartGameButton.AddComponent<LoadLevelOnButtonClick>();
-		load.LevelLoadingScreen = screen;
+		preview.StartGameButton.AddComponent<LoadLevelOnButtonClick>().LevelLoadingScreen = screen;
 		preview.StartGameButton.AddComponent<SoundFxOnClick>().SoundFx = Clip("Click");
 		for (int level = 1; level <= Levels; level++)
 		{
@@ -152,16 +151,6 @@ public static class Scenes
 	private static GameObject Prefab(string name)
 	{
 		return Engine.NewPrefab(name);
-	}
-
-	private static GameObject Effect(string name, float size)
-	{
-		GameObject effect = Prefab(name);
-		effect.AddComponent<Rigidbody>();
-		Collider collider = effect.AddComponent<Collider>();
-		collider.isTrigger = true;
-		collider.size = new Vector3(size, size, size);
-		return effect;
 	}
 
 	private static GameObject Button<T>(GameObject parent, string name) where T : Component, new()

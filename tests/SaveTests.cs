@@ -254,8 +254,8 @@ public class SaveTests : GameTest
 
 		Debug.isDebugBuild = true;
 		Application.LoadLevel(Scenes.LevelSelect);
-		Assert.False(Scenes.LevelButtons[20].LockTexture.activeSelf);
-		Assert.True(Scenes.LevelButtons[20].collider.enabled);
+		Assert.False(Scenes.LevelButtons[Scenes.Levels].LockTexture.activeSelf);
+		Assert.True(Scenes.LevelButtons[Scenes.Levels].collider.enabled);
 	}
 
 	[Fact]

@@ -50,11 +50,8 @@ public class InvGameItem
 
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
-		this.id = id;
 		this.baseItem = baseItem;
 	}
-
-	public int id { get; private set; }
 
 	public InvBaseItem baseItem { get; private set; }
 }

@@ -33,11 +33,6 @@ namespace UnityEngine
 			get { return gameObject.collider; }
 		}
 
-		public Rigidbody rigidbody
-		{
-			get { return gameObject.rigidbody; }
-		}
-
 		public Camera camera
 		{
 			get { return gameObject.camera; }

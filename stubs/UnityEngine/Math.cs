@@ -188,7 +188,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Both ends included.
+		/// The maximum is excluded.
 		/// </summary>
 		public static float Range(float min, float max)
 		{

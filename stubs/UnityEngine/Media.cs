@@ -42,11 +42,6 @@ namespace UnityEngine
 			get { return clip != null; }
 		}
 
-		public bool IsPlaying(string name)
-		{
-			return clip == name;
-		}
-
 		/// <summary>
 		/// Plays the default clip, which has an empty name.
 		/// </summary>
